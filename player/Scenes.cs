@@ -90,7 +90,9 @@ public static class Scenes
 		game.GroundChimney = Frames(Make("GroundChimney", prefabs, 0, 0), 25).gameObject;
 		game.GroundChimney.AddComponent<ClickableTile>();
 		game.GroundChimney.AddComponent<GameElement>();
-		game.GroundChimney.AddComponent<BoxCollider2D>().size = new Vector2(0.98f, 0.49f);
+		BoxCollider2D tileBox = game.GroundChimney.AddComponent<BoxCollider2D>();
+		tileBox.size = new Vector2(0.98f, 0.49f);
+		tileBox.offset = new Vector2(0, -0.11f);
 		game.Gate = Sprite(Make("Gate", prefabs, 0, 0)).gameObject;
 		game.Lamp = Frames(Make("Lamp", prefabs, 0, 0), 6).gameObject;
 		game.Flame = Sprite(Make("Flame", prefabs, 0, 0)).gameObject;

@@ -8,8 +8,8 @@ public class SpriteFont : MonoBehaviour {
 	public string customFontSet = "";
 	//One sprite a character, in the font set's order
 	public Sprite[] characterSprites;
-	public float characterSpacing = 0.25f;
 
+	private float characterSpacing = 0.25f;
 	private List<SpriteRenderer> characterRenderers = new List<SpriteRenderer>();
 
 	public void SetText(string text) {

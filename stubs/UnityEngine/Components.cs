@@ -35,10 +35,11 @@ namespace UnityEngine
 	{
 	}
 
-	// For the scenes: a box of `size` around its object, scaled with it.
+	// For the scenes: a box of `size` around its object's position + `offset`, scaled with the object.
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = new Vector2(1, 1);
+		public Vector2 offset;
 	}
 
 	public static class Physics2D
@@ -47,7 +48,7 @@ namespace UnityEngine
 		{
 			BoxCollider2D hit = null;
 			foreach (BoxCollider2D box in Object.FindObjectsOfType<BoxCollider2D>()) {
-				Vector3 center = box.transform.position;
+				Vector3 center = box.transform.position + box.offset;
 				Vector3 scale = box.transform.worldScale;
 				if (Mathf.Abs(point.x - center.x) <= box.size.x * scale.x / 2 && Mathf.Abs(point.y - center.y) <= box.size.y * scale.y / 2
 					&& (hit == null || center.z < hit.transform.position.z)) {

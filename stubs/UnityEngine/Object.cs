@@ -160,7 +160,7 @@ namespace UnityEngine
 				method.Invoke(this, method.GetParameters().Length == 1 ? new object[] { value } : null);
 			}
 			catch (TargetInvocationException e) {
-				Debug.Log(e.InnerException);
+				Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
 			}
 		}
 	}
