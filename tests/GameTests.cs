@@ -155,11 +155,7 @@ public class GameTests
 		TapOn(ClearedScreenButton("NextLevelButton"));
 		Player.Wait(1.5f);
 		Assert.Equal("1-2", Game.WorldLevelText.text);
-		int[][] taps = { new[] { 2, 3 }, new[] { 6, 3 }, new[] { 3, 3 }, new[] { 3, 2 }, new[] { 6, 2 } };
-		foreach (int[] tap in taps) {
-			TapOn(Tile(tap[0], tap[1]));
-			Player.Wait(2);
-		}
+		TapTiles(new[] { 2, 3 }, new[] { 6, 3 }, new[] { 3, 3 }, new[] { 3, 2 }, new[] { 6, 2 });
 		Assert.Equal("9", Text(Game.CurrentMovesText));
 		Assert.Equal(0, Game.levelClearedStar3.animationFrame);
 		TapOn(ClearedScreenButton("MenuButton"));
@@ -191,11 +187,7 @@ public class GameTests
 	{
 		Begin(Stars(0, 3));
 		EnterLevel(1);
-		int[][] taps = { new[] { 2, 3 }, new[] { 5, 3 }, new[] { 2, 3 }, new[] { 2, 2 }, new[] { 5, 2 } };
-		foreach (int[] tap in taps) {
-			TapOn(Tile(tap[0], tap[1]));
-			Player.Wait(2);
-		}
+		TapTiles(new[] { 2, 3 }, new[] { 5, 3 }, new[] { 2, 3 }, new[] { 2, 2 }, new[] { 5, 2 });
 		Assert.Equal("10", Text(Game.CurrentMovesText));
 		Assert.Equal(new[] { 0, 1, 1 }, new[] { Game.levelClearedStar1, Game.levelClearedStar2, Game.levelClearedStar3 }.Select(s => s.animationFrame));
 		Assert.StartsWith("3,0,", PlayerPrefs.GetString("SU_LevelStars"));
@@ -255,6 +247,15 @@ public class GameTests
 	{
 		Vector3 at = Camera.main.WorldToScreenPoint(target.position);
 		Player.Tap(at.x, at.y);
+	}
+
+	// Taps each tile (row, line) in turn, letting each move finish.
+	private static void TapTiles(params int[][] tiles)
+	{
+		foreach (int[] tile in tiles) {
+			TapOn(Tile(tile[0], tile[1]));
+			Player.Wait(2);
+		}
 	}
 
 	private static Transform Tile(int row, int line)
