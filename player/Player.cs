@@ -55,13 +55,13 @@ public static class Player
 		Input.SetTouch(null);
 	}
 
-	// The loaded scene, then each renderer in play on screen, top to bottom: name, screen position, sprite or text.
+	// The loaded scene, then each renderer in play on screen and in front of the camera, top to bottom: name, screen position, sprite or text.
 	public static List<string> Show()
 	{
 		var shown = new List<(Vector3 at, string line)>();
 		foreach (Renderer renderer in UnityEngine.Object.FindObjectsOfType<Renderer>()) {
 			Vector3 at = Camera.main.WorldToScreenPoint(renderer.transform.position);
-			if (at.x >= 0 && at.x <= Screen.width && at.y >= 0 && at.y <= Screen.height) {
+			if (at.x >= 0 && at.x <= Screen.width && at.y >= 0 && at.y <= Screen.height && at.z > 0) {
 				SpriteRenderer spriteRenderer = renderer as SpriteRenderer;
 				string look = spriteRenderer != null ? spriteRenderer.sprite?.name : renderer.GetComponent<TextMesh>()?.text;
 				shown.Add((at, string.Format("{0} ({1:0}, {2:0}) {3}", renderer.gameObject.name, at.x, at.y, look)));

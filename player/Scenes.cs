@@ -104,30 +104,30 @@ public static class Scenes
 
 		//In-game interface, nearer than the board
 		Transform view = camera.transform;
-		game.WorldLabel = Sprite(Make("WorldLabel", view, -4.9f, 2.8f, -1));
+		game.WorldLabel = Sprite(Make("WorldLabel", view, -4.9f, 2.8f, 4));
 		game.WorldLevelText = Text("WorldLevelText", game.WorldLabel.transform, 0, 0);
-		game.inGameStar1 = Frames(Make("InGameStar1", view, -3.9f, 2.8f, -1), 2);
-		game.inGameStar2 = Frames(Make("InGameStar2", view, -3.4f, 2.8f, -1), 2);
-		game.inGameStar3 = Frames(Make("InGameStar3", view, -2.9f, 2.8f, -1), 2);
-		game.undoButton = Button("UndoButton", view, 3f, 2.8f, 0.8f, 0.8f, 2);
+		game.inGameStar1 = Frames(Make("InGameStar1", view, -3.9f, 2.8f, 4), 2);
+		game.inGameStar2 = Frames(Make("InGameStar2", view, -3.4f, 2.8f, 4), 2);
+		game.inGameStar3 = Frames(Make("InGameStar3", view, -2.9f, 2.8f, 4), 2);
+		game.undoButton = Button("UndoButton", view, 3f, 2.8f, 0.8f, 0.8f, 2, 4);
 		game.undoButtonSpriteAnimation = game.undoButton.GetComponent<SpriteAnimation>();
-		game.pauseButton = Button("PauseButton", view, 4f, 2.8f, 0.8f, 0.8f);
-		game.helpButton = Button("HelpButton", view, 5f, 2.8f, 0.8f, 0.8f);
-		game.OpacityScreen = Sprite(Make("OpacityScreen", view, 0, 99, -2)).transform;
+		game.pauseButton = Button("PauseButton", view, 4f, 2.8f, 0.8f, 0.8f, 0, 4);
+		game.helpButton = Button("HelpButton", view, 5f, 2.8f, 0.8f, 0.8f, 0, 4);
+		game.OpacityScreen = Sprite(Make("OpacityScreen", view, 0, 99, 3)).transform;
 
 		//Screens, waiting at local y 99
-		game.PauseScreen = Sprite(Make("PauseScreen", view, 0, 99, -3)).transform;
+		game.PauseScreen = Sprite(Make("PauseScreen", view, 0, 99, 2)).transform;
 		Button("ResumeButton", game.PauseScreen, 0, 1.2f, 2.4f, 0.8f);
 		Button("RestartButton", game.PauseScreen, 0, 0, 2.4f, 0.8f);
 		Button("MenuButton", game.PauseScreen, 0, -1.2f, 2.4f, 0.8f);
 
-		game.HelpScreen = Sprite(Make("HelpScreen", view, 0, 99, -3)).transform;
+		game.HelpScreen = Sprite(Make("HelpScreen", view, 0, 99, 2)).transform;
 		game.HelpTips = Frames(Make("HelpTips", game.HelpScreen, 0, 0.6f), 4);
 		game.HSLeftButton = Button("HSLeftButton", game.HelpScreen, -3.5f, 0.6f, 0.8f, 0.8f);
 		game.HSRightButton = Button("HSRightButton", game.HelpScreen, 3.5f, 0.6f, 0.8f, 0.8f);
 		Button("CloseHelpButton", game.HelpScreen, 0, -1.8f, 2.4f, 0.8f);
 
-		game.LevelClearedScreen = Sprite(Make("LevelClearedScreen", view, 0, 99, -3)).transform;
+		game.LevelClearedScreen = Sprite(Make("LevelClearedScreen", view, 0, 99, 2)).transform;
 		game.levelClearedStar1 = Frames(Make("LevelClearedStar1", game.LevelClearedScreen, -1f, 1.8f), 2);
 		game.levelClearedStar2 = Frames(Make("LevelClearedStar2", game.LevelClearedScreen, 0, 1.8f), 2);
 		game.levelClearedStar3 = Frames(Make("LevelClearedStar3", game.LevelClearedScreen, 1f, 1.8f), 2);

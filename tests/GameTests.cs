@@ -132,6 +132,8 @@ public class GameTests
 		TapOn("CloseHelpButton");
 		TapOn("PauseButton");
 		Assert.Equal(0, Time.timeScale);
+		Assert.Contains(Player.Show(), line => line.StartsWith("PauseButton ("));
+		Assert.Contains(Player.Show(), line => line.StartsWith("ResumeButton ("));
 		TapOn(Tile(2, 3));
 		Player.Wait(1);
 		Assert.Equal(2, PlayerElement.column);
@@ -204,6 +206,8 @@ public class GameTests
 		font.characterSprites = new[] { "x", "y", "-" }.Select(c => new Sprite { name = c }).ToArray();
 		font.SetText("y-x");
 		Assert.Equal("y-x", Text(font));
+		font.SetText("x y-");
+		Assert.Equal("xy-", Text(font));
 		font.SetText("x");
 		Assert.Equal("x", Text(font));
 	}
@@ -270,6 +274,6 @@ public class GameTests
 
 	private static string Text(SpriteFont font)
 	{
-		return string.Concat(font.gameObject.GetComponentsInChildren<SpriteRenderer>().Where(r => r.gameObject.activeSelf).Select(r => r.sprite.name));
+		return string.Concat(font.gameObject.GetComponentsInChildren<SpriteRenderer>().Where(r => r.gameObject.activeSelf).Select(r => r.sprite?.name));
 	}
 }

@@ -23,7 +23,9 @@ public class SpriteFont : MonoBehaviour {
 			}
 			characterRenderers[i].gameObject.SetActive(true);
 			characterRenderers[i].transform.localPosition = new Vector3(i * characterSpacing, 0, 0);
-			characterRenderers[i].sprite = characterSprites[fontSet.IndexOf(text[i])];
+			//A character that the font set lacks, such as a space, is left blank
+			int index = fontSet.IndexOf(text[i]);
+			characterRenderers[i].sprite = index < 0 ? null : characterSprites[index];
 		}
 
 		//Remove what a longer text left
