@@ -132,8 +132,9 @@ public class GameTests
 		TapOn("CloseHelpButton");
 		TapOn("PauseButton");
 		Assert.Equal(0, Time.timeScale);
-		Assert.Contains(Player.Show(), line => line.StartsWith("PauseButton ("));
-		Assert.Contains(Player.Show(), line => line.StartsWith("ResumeButton ("));
+		var shown = Player.Show();
+		Assert.Contains(shown, line => line.StartsWith("PauseButton ("));
+		Assert.Contains(shown, line => line.StartsWith("ResumeButton ("));
 		TapOn(Tile(2, 3));
 		Player.Wait(1);
 		Assert.Equal(2, PlayerElement.column);
