@@ -520,7 +520,7 @@ public class Game : MonoBehaviour
         }
 
         if (isLegal) {
-            ClearWalkableTitles();
+            ClearWalkableTiles();
             
             SetPlayerAnimation(rowColumn, true);
             
@@ -822,7 +822,7 @@ public class Game : MonoBehaviour
         return false;
     }
 
-    private void ClearWalkableTitles() {
+    private void ClearWalkableTiles() {
         for (int i = 0; i < walkableTileList.Count; i++) {
             clickableTileArray[walkableTileList[i]].ClearWalkable();
         }
@@ -847,7 +847,7 @@ public class Game : MonoBehaviour
 
     public void UndoMove() {
         if (PlayerIdle) {
-            ClearWalkableTitles();
+            ClearWalkableTiles();
 
             string undoMoveString = undoList[undoList.Count - 1];
             string[] undoMoveStringArray = undoMoveString.Split(',');
@@ -872,12 +872,12 @@ public class Game : MonoBehaviour
             clickableTileArray[ge.column*20+ge.row-1].hasPlayer = true;
 
             if (previousCrateIndex > -1) {
-                GameElement gg = crateList[previousCrateIndex].GetComponent<GameElement>();
+                GameElement crateGameElement = crateList[previousCrateIndex].GetComponent<GameElement>();
 
-                clickableTileArray[gg.column*20+gg.row-1].hasCrate = false;
-                gg.row = previousCrateRow;
-                gg.column = previousCrateColumn;
-                clickableTileArray[gg.column*20+gg.row-1].hasCrate = true;
+                clickableTileArray[crateGameElement.column*20+crateGameElement.row-1].hasCrate = false;
+                crateGameElement.row = previousCrateRow;
+                crateGameElement.column = previousCrateColumn;
+                clickableTileArray[crateGameElement.column*20+crateGameElement.row-1].hasCrate = true;
 
                 crateToMoveIndex = previousCrateIndex;
                 crateMoveComplete = false;
