@@ -82,7 +82,7 @@ public class Game : MonoBehaviour
 		pathFinder = GetComponent<PathFinder>();
         WorldLevelText.gameObject.GetComponent<MeshRenderer>().sortingLayerID = WorldLabel.sortingLayerID;
 
-		screenWidth = ((float)Screen.width/(float)Screen.height)*3.2f;
+		screenWidth = ((float)Screen.width/Screen.height)*3.2f;
         OpacityScreen.localScale = new Vector3(screenWidth*4, 12.8f, 1);
 
         FadeScript = GetComponent<LevelFade>();
@@ -295,7 +295,6 @@ public class Game : MonoBehaviour
         float crateOffsetY = 0;
 
         GameObject tileObject;
-        GameObject lampFlameObject;
 
         GameElement ge;
         ClickableTile ct;
@@ -433,7 +432,7 @@ public class Game : MonoBehaviour
             tileObject = Instantiate(Lamp, new Vector3(Tx - wallOffsetX/100, Ty + wallOffsetY/100, zIndex), Quaternion.identity) as GameObject;
             
             wallOffsetY = 117;
-            lampFlameObject = Instantiate(Flame, new Vector3(Tx - wallOffsetX/100, Ty + wallOffsetY/100, zIndex-0.25f), Quaternion.identity) as GameObject;
+            Instantiate(Flame, new Vector3(Tx - wallOffsetX/100, Ty + wallOffsetY/100, zIndex-0.25f), Quaternion.identity);
             
             wallOffsetX = 0;
             wallOffsetY = 43.5f;
@@ -459,8 +458,7 @@ public class Game : MonoBehaviour
 
             wallOffsetX = 35;
             wallOffsetY = 70;
-            GameObject gateObject;
-            gateObject = Instantiate(Gate, new Vector3(Tx - wallOffsetX/100, Ty + wallOffsetY/100, zIndex - 0.5f), Quaternion.identity) as GameObject;
+            Instantiate(Gate, new Vector3(Tx - wallOffsetX/100, Ty + wallOffsetY/100, zIndex - 0.5f), Quaternion.identity);
             break;
 		}
         
