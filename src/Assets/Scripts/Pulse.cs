@@ -13,7 +13,7 @@ public class Pulse : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		//10 and 2 comes from 10% to 2% adjustment (or magnitude number)
-		rateScaleChange = (magnitude * 2) / 100.0f / 0.65f;
+		rateScaleChange = (magnitude * 2) / 100.0f / period;
 	}
 	
 	// Update is called once per frame
