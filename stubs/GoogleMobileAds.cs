@@ -42,11 +42,3 @@ namespace GoogleMobileAds.Api
 		}
 	}
 }
-
-// Game.cs names this namespace; a namespace is only seen through a type that it holds.
-namespace GoogleMobileAds.Common
-{
-	internal class Namespace
-	{
-	}
-}

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Xml;
 using ChartboostSDK;
 using GoogleMobileAds.Api;
-using GoogleMobileAds.Common;
 
 public class Game : MonoBehaviour
 {   
